@@ -6,6 +6,7 @@ using Android.Views;
 using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using AdMobWrapper;
 using AdMobWrapper.Droid.Renderers;
 using Android.Gms.Ads;
 

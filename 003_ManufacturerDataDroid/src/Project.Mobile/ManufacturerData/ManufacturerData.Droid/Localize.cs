@@ -2,6 +2,8 @@ using Android.OS;
 using System;
 using System.Globalization;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Localization.Android.Localize))]
+
 namespace Localization.Android
 {
     public class Localize : ILocalize

@@ -26,6 +26,9 @@ namespace ManufacturerData.Services.ProductData
 
     class ProductDataFinder
     {
+        // 環境変数POD_URLで検索APIのアドレスを変えられる
+        private static string PodURL => Environment.GetEnvironmentVariable("POD_URL") ?? "http://pod.opendatasoft.com";
+
         public async Task<ProductData> Search(string barcode)
         {
             ProductData productData = new ProductData();
@@ -43,7 +46,7 @@ namespace ManufacturerData.Services.ProductData
                     {
                         HttpClient httpClient = new HttpClient();
 
-                        string response = await httpClient.GetStringAsync(@"http://pod.opendatasoft.com/api/records/1.0/search/?dataset=pod_gtin&q=gtin_cd:" + barcode + "&rows=1");
+                        string response = await httpClient.GetStringAsync(PodURL + @"/api/records/1.0/search/?dataset=pod_gtin&q=gtin_cd:" + barcode + "&rows=1");
                         JObject res = JObject.Parse(response);
                         JArray records = (JArray)res.GetValue("records");
 
@@ -62,7 +65,7 @@ namespace ManufacturerData.Services.ProductData
                                 q += @"gcp_cd:" + barcode.Substring(0, searchCodeLen);
                             }
 
-                            string response2 = await httpClient.GetStringAsync(@"http://pod.opendatasoft.com/api/records/1.0/search/?dataset=pod_gcp&q=" + q + "&rows=1");
+                            string response2 = await httpClient.GetStringAsync(PodURL + @"/api/records/1.0/search/?dataset=pod_gcp&q=" + q + "&rows=1");
 
                             res = JObject.Parse(response2);
                             records = (JArray)res.GetValue("records");

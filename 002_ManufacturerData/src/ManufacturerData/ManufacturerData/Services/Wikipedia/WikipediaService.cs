@@ -8,7 +8,8 @@ namespace ManufacturerData.Services.Wikipedia
     class WikipediaService
     {
         const string englishLocale = "en";
-        const string WikipediaURL = "https://{0}.wikipedia.org/w/api.php?action=query&prop=pageprops|info|langlinks&ppprop=displaytitle&inprop=url&llprop=url&lllang={1}&redirects=&generator=prefixsearch&gpssearch={2}&gpsnamespace=0&gpslimit=6&format=json";
+        // 環境変数WIKIPEDIA_URLでWikipediaのアドレスを変えられる({0}は言語)
+        static string WikipediaURL => (Environment.GetEnvironmentVariable("WIKIPEDIA_URL") ?? "https://{0}.wikipedia.org") + "/w/api.php?action=query&prop=pageprops|info|langlinks&ppprop=displaytitle&inprop=url&llprop=url&lllang={1}&redirects=&generator=prefixsearch&gpssearch={2}&gpsnamespace=0&gpslimit=6&format=json";
 
         private Uri ComputeSearchURI(string wikipediaSiteLocale, string desiredResultLocale, string searchString)
         {

@@ -1,0 +1,9 @@
+using System.Globalization;
+
+namespace Localization
+{
+    public interface ILocalize
+    {
+        CultureInfo GetCurrentCultureInfo();
+    }
+}
