@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Forms' Android platform and Xamarin.Forms.Maps' setup.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -14,6 +15,7 @@ namespace Xamarin.Forms
         {
             Context = activity;
             Device.OS = TargetPlatform.Android;
+            Platform.Android.Platform.Exports = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetCustomAttributes<ExportRendererAttribute>()).ToList();
             Page.Appeared = Platform.Android.Platform.Render;
         }
     }
@@ -65,14 +67,14 @@ namespace Xamarin.Forms.Platform.Android
     public static class Platform
     {
         static readonly ConditionalWeakTable<VisualElement, IVisualElementRenderer> renderers = new();
+        internal static List<ExportRendererAttribute> Exports;   // registered by Forms.Init
 
         public static IVisualElementRenderer GetRenderer(VisualElement element) => renderers.TryGetValue(element, out var r) ? r : null;
 
         // Creates the exported renderer of each element of a page that appears, once.
         internal static void Render(Element element)
         {
-            var export = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetCustomAttributes<ExportRendererAttribute>())
-                .FirstOrDefault(e => e.Handler == element.GetType());
+            var export = Exports.FirstOrDefault(e => e.Handler == element.GetType());
             if (export != null && GetRenderer((VisualElement)element) == null)
             {
                 var renderer = (IVisualElementRenderer)Activator.CreateInstance(export.Target);
