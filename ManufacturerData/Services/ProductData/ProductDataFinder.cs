@@ -73,7 +73,7 @@ namespace ManufacturerData.Services.ProductData
 
                         if (records.Count == 1)
                         {
-                            JObject fields = (JObject)((JObject)records[0])["fields"];
+                            JObject fields = (JObject)records[0]["fields"];
 
                             productData.ProductName = GetEmptyStringForNull((string)fields["gtin_nm"]);
                             productData.Manufacturer = GetEmptyStringForNull((string)fields["gln_nm"]);
